@@ -35,6 +35,7 @@ public class Creature : IXmlSerializable
 
     public Creature()
     {
+        Effects = new List<BattleEffect>();
     }
 	
 	protected Creature( CharacterClass classType )
@@ -51,6 +52,7 @@ public class Creature : IXmlSerializable
 		ModStats = new CreatureState();
 		ModResistances = new CreatureResistances();
 		ModAttributes = new CreatureAttributes();
+		Equipment = new EquipmentSet();
 	}
 		
 	public bool Active { get; set; }	// whether this creature is participating in an encounter
@@ -261,10 +263,8 @@ public class Creature : IXmlSerializable
 			prevState = Stats.Clone();
 
 		// setup total stats based on other things
-		Stats = Game.CurrentWizard.ApplyPower( Stats ); // wizard effects stats
-		// The result of the wizard power step is overwritten here, because the rebuild starts
-		// again from BaseStats.
 		Stats = ApplyEquipmentToStats( BaseStats, Equipment);
+		Stats = Game.CurrentWizard.ApplyPower( Stats ); // wizard effects stats
 		Stats = ApplySkillsToStats( Stats );
 		// ModStats is added after equipment and skills but before clamping, so a large curse still
 		// cannot push Attack below 1.

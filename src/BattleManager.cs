@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Runs a battle's turns.
+public class BattleManager : MonoBehaviour
+{
+}
