@@ -558,9 +558,6 @@ public class Creature : IXmlSerializable
 	{
 		if ( CanTeachSkill( skill ) )
 		{
-			if ( broadcast )
-				MessageLog.AddMessage( Name + " learned " + skill.Name );
-			
 			if ( skill.Previous != null )
 			{
 				// find the index of the skill we are trying to teach
@@ -584,6 +581,8 @@ public class Creature : IXmlSerializable
 				Skills.Add( skill );
 			}
 			
+			if ( broadcast )
+				MessageLog.AddMessage( Name + " learned " + skill.Name );
 			UpdateStats();
 		}
 	}

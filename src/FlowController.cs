@@ -176,6 +176,8 @@ public class FlowController : MonoBehaviour
 		catch( System.Exception e )
 		{
 			Debug.LogException( e );
+			Universe = new UniverseData(); // an unreadable file starts the counts afresh
+			Universe.Create();
 		}
 	}   
 		

@@ -28,6 +28,10 @@ public class GameTests : SceneTest
 		flow.Universe = null;
 		flow.LoadUniverseData();
 		Assert.Equal( 3, FlowController.WizardStats[1].AdjustValue( "MonsterKilled", 0 ) );
+
+		File.WriteAllText( "hoblcfg", "unreadable" );
+		flow.LoadUniverseData();
+		Assert.Equal( 0, FlowController.WizardStats[1].AdjustValue( "MonsterKilled", 0 ) );
 	}
 
 	[Fact]
