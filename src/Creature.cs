@@ -79,9 +79,8 @@ public class Creature : IXmlSerializable
     {
         get { return Class.Name; }
         set { 
-            CharacterClass c = ClassManager.Instance.Classes
+            Class = ClassManager.Instance.Classes
                 .Find(( cc ) => { return cc.Name == value; });
-            Class = c;
         }
     }
 
@@ -197,7 +196,7 @@ public class Creature : IXmlSerializable
 	{
 		// Speed 20 gives sqrt(100)*2 = 20, so minInit = 80. The Max(1, ...) keeps minInit at least
 		// 1 for very high Speed.
-		int init = (int)Mathf.FloorToInt( Mathf.Sqrt(Attributes.Speed * 5) *2 );
+		int init = Mathf.FloorToInt( Mathf.Sqrt(Attributes.Speed * 5) *2 );
 		int minInit = Mathf.Max( 1, 100  - init );
 		int start = minInit + RandomEx.RollDie( 4, 10 );
 		int min = RandomEx.RollDie( 2, 6 );

@@ -68,7 +68,7 @@ public class CsvParser
 		        baseState.Critical = ReadInt( parts[offset++] );
 		        baseState.HP = ReadInt( parts[offset++] );
 		        baseState.MP = ReadInt( parts[offset++] );
-		// base HP/MP is that to its max
+		// base HP/MP is also its max
 		        baseState.MaxHP = baseState.HP;
 		        baseState.MaxMP = baseState.MP;
 		return baseState;

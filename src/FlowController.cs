@@ -363,9 +363,9 @@ public class FlowController : MonoBehaviour
                 Game.World.GenerationSettings.Id.ToString());
     }
 
-	public static Coroutine RunCoroutine( IEnumerator firstIterationResult )
+	public static Coroutine RunCoroutine( IEnumerator routine )
 	{
-		return Instance.StartCoroutine( firstIterationResult );
+		return Instance.StartCoroutine( routine );
 	}
 
 } // class FlowController
